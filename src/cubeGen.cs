@@ -29,6 +29,7 @@ public class cubeGen : MonoBehaviour
         {
             coinButton.text = "max level";
             realButton.interactable = false;
+            return;
         }
         if (coin.score < coinNeeded)
         {
@@ -48,13 +49,14 @@ public class cubeGen : MonoBehaviour
 
     public void genNewObject()
     {
-        // The integer Random.Range excludes its upper bound, so the last slot is never chosen;
-        // with one slot left this is Range(0,0), which returns 0.
-        int rand = Random.Range(0, allPlace.Length - 1);
+        // The integer Random.Range excludes its upper bound, so every free slot can be chosen.
+        int rand = Random.Range(0, allPlace.Length);
         GameObject x = Instantiate(targetParent, new Vector3(allPlace[rand].transform.position.x, 0, allPlace[rand].transform.position.z), Quaternion.Euler(0, 0, 0), parentClass);
         x.gameObject.tag = "cube";
-        // Destroys the slot object, but allPlace keeps its entry and its Length never shrinks.
+        // The used slot is destroyed and dropped from allPlace.
         Destroy(allPlace[rand]);
+        allPlace[rand] = allPlace[allPlace.Length - 1];
+        System.Array.Resize(ref allPlace, allPlace.Length - 1);
         coin.score -= coinNeeded;
         coinNeeded *= 2;
     }

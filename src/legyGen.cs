@@ -27,6 +27,7 @@ public class legyGen : MonoBehaviour
         {
             coinButton.text = "max level";
             realButton.interactable = false;
+            return;
         }
         if (coin.score < coinNeeded)
         {
@@ -42,14 +43,16 @@ public class legyGen : MonoBehaviour
 
     public void genNewObject()
     {
-        // As in cubeGen, the upper bound excludes the last slot.
-        int rand = Random.Range(0, allPlace.Length - 1);
+        // As in cubeGen, any free slot can be chosen, and the used one is dropped below.
+        int rand = Random.Range(0, allPlace.Length);
         // The fixed x+143, y=-84, z+39 offset maps slot positions to the defender's location.
         GameObject x = Instantiate(targetParent, new Vector3(allPlace[rand].transform.position.x + 143, -84, allPlace[rand].transform.position.z + 39), Quaternion.Euler(0, 0, 0));
         // Only the tag legy lets the child's legyScript fire.
         x.gameObject.transform.GetChild(0).gameObject.tag = "legy";
         x.gameObject.transform.GetChild(0).gameObject.transform.GetChild(1).GetComponent<ParticleSystem>().Play();
         Destroy(allPlace[rand]);
+        allPlace[rand] = allPlace[allPlace.Length - 1];
+        System.Array.Resize(ref allPlace, allPlace.Length - 1);
         coin.score -= coinNeeded;
         coinNeeded *= 2;
     }
