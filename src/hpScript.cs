@@ -11,8 +11,8 @@ public class hpScript : MonoBehaviour
     void Update()
     {
         hpText.text = selfHP.ToString();
-        // Exact equality: a value that skips past 0 would not end the game.
-        if(selfHP == 0)
+        // At 0 or below, so lives lost in one step past 0 still end the game.
+        if(selfHP <= 0)
         {
             SceneManager.LoadScene("deathScreen");
         }
