@@ -262,7 +262,7 @@ namespace UnityEngine
             Input.key = key;
             if (loading != null) SwitchScene();
             foreach (var behaviour in Behaviours()) Awake(behaviour);
-            foreach (var behaviour in Behaviours().Where(b => !b.started))
+            foreach (var behaviour in Behaviours().Where(b => !b.started && Live(b)))
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");
@@ -289,16 +289,14 @@ namespace UnityEngine
             Input.key = null;
         }
 
-        private static List<MonoBehaviour> Behaviours() =>
-            objects.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(Live).ToList();
+        private static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
 
         private static bool Live(MonoBehaviour behaviour) =>
             !behaviour.gameObject.destroyed && behaviour.gameObject.activeInHierarchy;
 
         private static void Each(string message)
         {
-            foreach (var behaviour in Behaviours().Where(b => b.started))
-                if (Live(behaviour)) Call(behaviour, message);
+            foreach (var behaviour in Behaviours().Where(b => b.started && Live(b))) Call(behaviour, message);
         }
 
         internal static void Awake(MonoBehaviour behaviour)
