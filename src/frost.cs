@@ -26,6 +26,7 @@ public class frost : MonoBehaviour
     public void Frost()
     {
         active = true;
+        coin.score -= coinNeeded;
         // Stores the speed before zeroing it; the button is disabled while active, so sa is not
         // overwritten with 0.
         sa = szunyogSpawner.speed;

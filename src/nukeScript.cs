@@ -24,6 +24,7 @@ public class nukeScript : MonoBehaviour
     public void Nuke()
     {
         active = true;
+        coin.score -= coinNeeded;
         // mainSwitch makes any running spawn coroutine exit instead of setting canSpawn again.
         szunyogSpawner.canSpawn = false;
         szunyogSpawner.mainSwitch = true;

@@ -24,6 +24,7 @@ public class radarScript : MonoBehaviour
     public void Radar()
     {
         active = true;
+        coin.score -= coinNeeded;
         // Disabling area stops tagAdder-style retagging during the reveal.
         area.SetActive(false);
         if (allObjectWithUnTag.Length != 0)

@@ -301,7 +301,9 @@ public class GameTests
         var frost = Find<Button>("Frost");
         var enemy = Tagged("szunyogUntag").Single().transform;
         Give(100);
+        var coins = Coins.score;
         frost.Press();
+        Assert.Equal(coins - 30, Coins.score);
         var frozenAt = enemy.position;
         Host.Run(4.9f);
         Assert.Equal(frozenAt, enemy.position);
@@ -320,6 +322,7 @@ public class GameTests
         Tagged("szunyogUntag")[0].SendMessage("OnTriggerStay", Find<Collider>("tagAdder"));
         Give(100);
         Find<Button>("Nuke").Press();
+        Assert.Equal(0, Coins.score);
         Host.Frame();
         Assert.Empty(Tagged("szunyog"));
         Assert.Empty(Tagged("szunyogUntag"));
@@ -336,7 +339,9 @@ public class GameTests
         var area = GameObject.Find("tagAdder");
         var spawner = Find<enemySpawn>("base_szunyog_0Spawner");
         Give(40);
+        var coins = Coins.score;
         Find<Button>("Radar").Press();
+        Assert.Equal(coins - 40, Coins.score);
         Assert.Single(Tagged("szunyog"));
         Assert.False(area.activeInHierarchy);
         Host.Run(3.1f);
