@@ -21,8 +21,7 @@ public class legyUpgrade : MonoBehaviour
     {
         // Expects the defender as the parent's first child and its sprite as that defender's first
         // child.
-        var panel = transform.parent.gameObject;
-        legy = panel.transform.GetChild(0).gameObject;
+        legy = transform.parent.GetChild(0).gameObject;
         legyMunka = legy.GetComponent<legyScript>();
         legySprite = legy.transform.GetChild(0).gameObject;
         legyRenderer = legySprite.GetComponent<Animator>();
